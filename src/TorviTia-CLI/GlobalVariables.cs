@@ -1,0 +1,7 @@
+using EvdaRo.SharpPlus.CommandLine;
+
+namespace EvviZo {
+	public static class GlobalVariables {
+		public static ArgumentSet Arguments;
+	}
+}
