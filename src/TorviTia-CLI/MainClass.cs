@@ -15,9 +15,9 @@ namespace EvviZo {
 			TorviTia.Interop.GlobalVariables.AppFolderBase = CrossPlatformFileSystem.GetPath(FolderName.Roaming, AppInfo.LoadedInfo.Author) ?? "";
 			TorviTia.Interop.GlobalVariables.AppFolderMain = CrossPlatformFileSystem.GetAppPath(AppInfo.LoadedInfo);
 
-			Tasks.CheckForUpdates();
-
 			TorviTia.Interop.GlobalVariables.LoadedConfig = Config.Load<ConfigClass>(TorviTia.Interop.GlobalVariables.AppFolderMain + "Config.json");
+
+			Tasks.CheckForUpdates();
 
 			GlobalVariables.Arguments = ArgumentSet.Parse(CLA, false);
 
@@ -48,10 +48,10 @@ namespace EvviZo {
 
 					string ZipFile = new DirectoryInfo(Folder).Parent.FullName + "/FileBundle.zip";
 
-					System.IO.Compression.ZipFile.CreateFromDirectory(Folder, ZipFile);
-
 					if (Directory.Exists(Folder + "/" + newAppManifest.Info.Name))
 						Directory.Delete(Folder + "/" + newAppManifest.Info.Name, true);
+					System.IO.Compression.ZipFile.CreateFromDirectory(Folder, ZipFile);
+
 					Directory.CreateDirectory(Folder + "/" + newAppManifest.Info.Name);
 					File.Move(ZipFile, Folder + "/" + newAppManifest.Info.Name + "/FileBundle.zip");
 					newAppManifest.Filesize = new FileInfo(Folder + "/" + newAppManifest.Info.Name + "/FileBundle.zip").Length.ToString();

@@ -1,0 +1,5 @@
+namespace TorviTia.Interop {
+	public class ConfigClass {
+		public string Repository { get; set; } = "http://localhost:8080/";
+	}
+}
